@@ -84,7 +84,10 @@ namespace Microsoft.Office.Tools
             set
             {
                 width = value;
-                Resize();
+                if (window != null)
+                {
+                    window.ClientSize = new Size(value, window.ClientSize.Height);
+                }
             }
         }
 
@@ -94,7 +97,10 @@ namespace Microsoft.Office.Tools
             set
             {
                 height = value;
-                Resize();
+                if (window != null)
+                {
+                    window.ClientSize = new Size(window.ClientSize.Width, value);
+                }
             }
         }
 
@@ -105,14 +111,6 @@ namespace Microsoft.Office.Tools
                 window.Controls.Remove(Control);
                 window.Dispose();
                 window = null;
-            }
-        }
-
-        private void Resize()
-        {
-            if (window != null)
-            {
-                window.ClientSize = new Size(width, height);
             }
         }
 

@@ -243,6 +243,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems
             if (loginStatus == "Log Out")
             {
                 Deactivate();
+                UpdateAvailability();
             }
             DebugLog.Instance.Exit(System.Reflection.MethodBase.GetCurrentMethod());
         }
