@@ -48,6 +48,16 @@ namespace OutlookIntegration2010.Tests
             get { return AddIn.CustomTaskPanes[AddIn.CustomTaskPanes.Count - 1]; }
         }
 
+        public const string NS1000Headers = "Received: from pbx\r\nX-Mailer: NS1000 Unified Messaging\r\nSubject: Voice mail\r\n";
+
+        /// <summary>
+        /// The id of the call that the server made last.
+        /// </summary>
+        public string LastCallId
+        {
+            get { return System.Text.RegularExpressions.Regex.Matches(ServerOutput.ToString(), @"\(call (\d+)\)").Cast<System.Text.RegularExpressions.Match>().Last().Groups[1].Value; }
+        }
+
         public IRibbonControl Control(string tag, object window = null)
         {
             return new RibbonControl(tag, tag, window ?? Outlook.Explorer);
