@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Xunit;
@@ -36,6 +37,10 @@ namespace OutlookIntegration2010.Tests
 
                 session.Server.ReportPresence("202", "Ben Kurz", "Busy");
                 Assert.Equal(new[] { "201", "202" }, Extensions(session));
+                ListView list = session.Pane.Control.Controls.OfType<ListView>().Single();
+                list.Items[1].Selected = true;
+                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                Assert.Contains("make call 202", session.ServerOutput.ToString());
 
                 session.Pane.Window.ClientSize = new Size(450, 350);
                 Toggle(session);

@@ -11,7 +11,11 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems.NS1000RibbonIt
     /// </summary>
     public class PlayBackWithPCWithoutMenuRibbonItem : AbstractPlayBackRibbonItem
     {
-        public PlayBackWithPCWithoutMenuRibbonItem(AbstractInspectorRibbonTab ribbonTab) : base(ribbonTab, false)
+        public PlayBackWithPCWithoutMenuRibbonItem(AbstractInspectorRibbonTab ribbonTab) : this(ribbonTab, false)
+        {
+        }
+
+        protected PlayBackWithPCWithoutMenuRibbonItem(AbstractInspectorRibbonTab ribbonTab, bool withMenu) : base(ribbonTab, withMenu)
         {
             DebugLog.Instance.Enter(System.Reflection.MethodBase.GetCurrentMethod());
             FeatureName = "NS1000.PlayBackWithPCWithoutMenu";

@@ -1,33 +1,18 @@
-using System.IO;
 using Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab;
-using Lorvolin.CA.OutlookIntegrationCommon.Language;
 using Lorvolin.LoggerIF;
 
 namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems.NS1000RibbonItems
 {
     /// <summary>
-    /// A combo box of the voice-mail files; plays it through the phone system on the user's phone.
+    /// A combo box of the voice-mail files; plays the chosen one through the phone system on the user's phone.
     /// </summary>
-    public class PlayBackWithPhoneWithMenuRibbonItem : AbstractPlayBackRibbonItem
+    public class PlayBackWithPhoneWithMenuRibbonItem : PlayBackWithPhoneWithoutMenuRibbonItem
     {
         public PlayBackWithPhoneWithMenuRibbonItem(AbstractInspectorRibbonTab ribbonTab) : base(ribbonTab, true)
         {
             DebugLog.Instance.Enter(System.Reflection.MethodBase.GetCurrentMethod());
             FeatureName = "NS1000.PlayBackWithPhoneWithMenu";
-            Caption = OILanguageController.GetInstance.UnifiedMessaging.PlayBackWithPhone;
-            Image = Properties.Resources.playBackWithPhone_png32;
             DebugLog.Instance.Exit(System.Reflection.MethodBase.GetCurrentMethod());
-        }
-
-        protected override void Play(FileInfo voiceMail)
-        {
-            WrappedInspector.Manager.ThisAddIn.Controller.CallManager.PlayVoiceMail(voiceMail.FullName);
-        }
-
-        protected override void UpdateLanguage()
-        {
-            Caption = OILanguageController.GetInstance.UnifiedMessaging.PlayBackWithPhone;
-            base.UpdateLanguage();
         }
     }
 }

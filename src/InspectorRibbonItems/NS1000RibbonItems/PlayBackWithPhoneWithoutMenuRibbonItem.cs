@@ -10,7 +10,11 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems.NS1000RibbonIt
     /// </summary>
     public class PlayBackWithPhoneWithoutMenuRibbonItem : AbstractPlayBackRibbonItem
     {
-        public PlayBackWithPhoneWithoutMenuRibbonItem(AbstractInspectorRibbonTab ribbonTab) : base(ribbonTab, false)
+        public PlayBackWithPhoneWithoutMenuRibbonItem(AbstractInspectorRibbonTab ribbonTab) : this(ribbonTab, false)
+        {
+        }
+
+        protected PlayBackWithPhoneWithoutMenuRibbonItem(AbstractInspectorRibbonTab ribbonTab, bool withMenu) : base(ribbonTab, withMenu)
         {
             DebugLog.Instance.Enter(System.Reflection.MethodBase.GetCurrentMethod());
             FeatureName = "NS1000.PlayBackWithPhoneWithoutMenu";
