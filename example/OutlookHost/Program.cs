@@ -129,7 +129,8 @@ namespace OutlookHost
                     Callback(Attribute(customUI, words[1], "onAction"), toggle, !(bool)Callback(Attribute(customUI, words[1], "getPressed"), toggle));
                     break;
                 case "menu":
-                    lastMenu = XElement.Parse((string)Callback(Attribute(customUI, words[1], "getContent"), Control(customUI, words[1], window)));
+                    string content = (string)Callback(Attribute(customUI, words[1], "getContent"), Control(customUI, words[1], window));
+                    lastMenu = string.IsNullOrEmpty(content) ? new XElement("menu") : XElement.Parse(content);
                     foreach (XElement entry in lastMenu.Elements())
                     {
                         Console.WriteLine(entry.Name.LocalName == "menuSeparator" ? "  -- " + (string)entry.Attribute("title") : "  " + (string)entry.Attribute("id") + ": " + (string)entry.Attribute("label"));
