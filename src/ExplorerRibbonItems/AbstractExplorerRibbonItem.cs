@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Reflection;
-using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Lorvolin.CA.OutlookIntegration2010.Explorer;
@@ -150,21 +149,11 @@ namespace Lorvolin.CA.OutlookIntegration2010.ExplorerRibbonItems
         }
 
         /// <summary>
-        /// Has the ribbon ask for the controls' states again, on the UI thread.
+        /// Has the ribbon ask for the controls' states again, through the tab.
         /// </summary>
         protected void Invalidate()
         {
-            DebugLog.Instance.Enter(MethodBase.GetCurrentMethod());
-            Control uiThreadAccessor = WrappedExplorer.Manager.ThisAddIn.Controller.UIThreadAccessor;
-            if (uiThreadAccessor.InvokeRequired)
-            {
-                uiThreadAccessor.BeginInvoke(new MethodInvoker(Invalidate));
-            }
-            else if (ribbonTab.Ribbon != null)
-            {
-                ribbonTab.Ribbon.Invalidate();
-            }
-            DebugLog.Instance.Exit(MethodBase.GetCurrentMethod());
+            ribbonTab.Invalidate();
         }
 
         private void OILanguageManager_LanguageChanged()

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Lorvolin.CA.OutlookIntegration2010.Explorer;
 using Lorvolin.CA.OutlookIntegration2010.ExplorerRibbonItems;
+using Lorvolin.CA.OutlookIntegrationCommon.Utility;
 using Lorvolin.LoggerIF;
 using stdole;
 
@@ -32,6 +34,32 @@ namespace Lorvolin.CA.OutlookIntegration2010.ExplorerRibbonsTab
         public void SetRibbonInstance(IRibbonUI ribbonUI)
         {
             Ribbon = ribbonUI;
+        }
+
+        /// <summary>
+        /// Has the ribbon ask for the controls' states again; a call from another thread is posted
+        /// to the UI thread.
+        /// </summary>
+        public void Invalidate()
+        {
+            DebugLog.Instance.Enter(MethodBase.GetCurrentMethod());
+            try
+            {
+                UIThreadAccessor uiThreadAccessor = WrappedExplorer.Manager.ThisAddIn.Controller.UIThreadAccessor;
+                if (uiThreadAccessor.InvokeRequired)
+                {
+                    uiThreadAccessor.BeginInvoke(new MethodInvoker(Invalidate));
+                }
+                else if (Ribbon != null)
+                {
+                    Ribbon.Invalidate();
+                }
+            }
+            catch (Exception e)
+            {
+                ErrorLog.Instance.Error(MethodBase.GetCurrentMethod(), e.Message, e);
+            }
+            DebugLog.Instance.Exit(MethodBase.GetCurrentMethod());
         }
 
         public virtual void Initialize()

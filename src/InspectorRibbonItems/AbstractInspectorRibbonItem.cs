@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Reflection;
-using System.Windows.Forms;
 using Lorvolin.CA.OutlookIntegration2010.Inspector;
 using Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab;
 using Lorvolin.CA.OutlookIntegrationCommon.CustomUI;
@@ -161,21 +160,11 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems
         }
 
         /// <summary>
-        /// Has the ribbon ask for the controls' states again, on the UI thread.
+        /// Has the ribbon ask for the controls' states again, through the tab.
         /// </summary>
         protected void Invalidate()
         {
-            DebugLog.Instance.Enter(MethodBase.GetCurrentMethod());
-            Control uiThreadAccessor = WrappedInspector.Manager.ThisAddIn.Controller.UIThreadAccessor;
-            if (uiThreadAccessor.InvokeRequired)
-            {
-                uiThreadAccessor.BeginInvoke(new MethodInvoker(Invalidate));
-            }
-            else if (ribbonTab.Ribbon != null)
-            {
-                ribbonTab.Ribbon.Invalidate();
-            }
-            DebugLog.Instance.Exit(MethodBase.GetCurrentMethod());
+            ribbonTab.Invalidate();
         }
 
         private void OILanguageManager_LanguageChanged()

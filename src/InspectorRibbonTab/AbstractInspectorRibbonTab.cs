@@ -51,7 +51,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab
         /// there asynchronously and returns at once, so the ribbon refreshes later, not before this
         /// call returns.
         /// </summary>
-        protected void Invalidate()
+        protected internal void Invalidate()
         {
             DebugLog.Instance.Enter(MethodBase.GetCurrentMethod());
             try
