@@ -50,6 +50,7 @@ namespace OutlookIntegration2010.Tests
                 }
                 Assert.False(session.Ribbon.GetVisible(session.Control("PlayBackWithPhoneWithoutMenu", inspector)));
                 Assert.False(session.Ribbon.GetVisible(session.Control("PlayBackWithPCWithoutMenu", inspector)));
+                Assert.True(session.Ribbon.GetVisible(session.Control("ViewFax", inspector)));
                 session.Ribbon.OnChange(session.Control("PlayBackWithPhoneWithMenu", inspector), "msg2.wav");
                 Assert.Contains("msg2.wav on the user's phone", session.ServerOutput.ToString());
                 Assert.DoesNotContain("msg1.wav", session.ServerOutput.ToString());
@@ -89,7 +90,7 @@ namespace OutlookIntegration2010.Tests
                 var attachmentManager = session.AddIn.EmailManager.AttachmentManager;
                 Assert.Equal(MessageType.VoiceMailOnly, attachmentManager.GetMessageType(session.Mail(null, "a.WAV", "b.txt")));
                 Assert.Equal(MessageType.FaxOnly, attachmentManager.GetMessageType(session.Mail(null, "a.tif")));
-                Assert.Equal(MessageType.VoiceMailAndPrintReceiptFax, attachmentManager.GetMessageType(session.Mail(null, "a.wav", "b.tiff")));
+                Assert.Equal(MessageType.VoiceMailWithFax, attachmentManager.GetMessageType(session.Mail(null, "a.wav", "b.tiff")));
                 Assert.Equal(MessageType.Other, attachmentManager.GetMessageType(session.Mail(null, "a.mp3")));
                 Assert.Equal(MessageType.Other, attachmentManager.GetMessageType(session.Contact("Anna", "a@b", "1")));
             }

@@ -41,8 +41,6 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems
         {
             DebugLog.Instance.Enter(System.Reflection.MethodBase.GetCurrentMethod());
 
-            // This guards only the menu build; the lines that follow use WrappedInspector again
-            // without a null check.
             if (WrappedInspector != null)
             {
                 ribbonContactMenu =
@@ -54,7 +52,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems
             // is not logged on that path.
             if (GetConfigParamters.GetOutlookMailControlFlag() != "1")
             {
-                if (WrappedInspector.Inspector.CurrentItem is MailItem)
+                if (WrappedInspector != null && WrappedInspector.Inspector.CurrentItem is MailItem)
                 {
                     DebugLog.Instance.Exit(System.Reflection.MethodBase.GetCurrentMethod());
                     return (string)ribbonContactMenu.ShowEmailContextMenu(0, 0);
@@ -203,8 +201,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonItems
             currentCallControlInfo = null;
             if (WrappedInspector != null)
             {
-                // This adds the handler on every deactivation without removing the existing one,
-                // so Activate can be subscribed more than once and run once per subscription.
+                WrappedInspector.ActivateCallControlRequest -= Activate;
                 WrappedInspector.ActivateCallControlRequest += Activate;
             }
             DebugLog.Instance.Exit(System.Reflection.MethodBase.GetCurrentMethod());

@@ -72,8 +72,8 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab
                     this.MessageType = wrappedInspector.Manager.ThisAddIn.EmailManager.AttachmentManager.GetMessageType(wrappedInspector.Inspector.CurrentItem);
 
                     filePathCollection = new Dictionary<FileType, List<FileInfo>>();
-                    // VoiceMailAndPrintReceiptFax matches both this block and the next, so such a
-                    // message gets both a VoiceMail entry and a Fax entry.
+                    // VoiceMailWithFax and VoiceMailAndPrintReceiptFax match both this block and the
+                    // next, so such a message gets both a VoiceMail entry and a Fax entry.
                     if (this.MessageType == MessageType.VoiceMailOnly ||
                         this.MessageType == MessageType.VoiceMailWithFax ||
                         this.MessageType == MessageType.VoiceMailAndPrintReceiptFax)
@@ -82,6 +82,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab
                             wrappedInspector.Inspector.CurrentItem);
                     }
                     if (this.MessageType == MessageType.FaxOnly ||
+                        this.MessageType == MessageType.VoiceMailWithFax ||
                         this.MessageType == MessageType.VoiceMailAndPrintReceiptFax)
                     {
                         filePathCollection[FileType.Fax] = wrappedInspector.Manager.ThisAddIn.EmailManager.AttachmentManager.GetAttachedFaxPath(

@@ -31,7 +31,7 @@ namespace Lorvolin.CA.OutlookIntegrationCommon.Features.NS1000
         private static readonly string[] FaxExtensions = { ".tif", ".tiff" };
 
         /// <summary>
-        /// Sound and fax files give VoiceMailAndPrintReceiptFax, sound alone VoiceMailOnly, fax
+        /// Sound and fax files give VoiceMailWithFax, sound alone VoiceMailOnly, fax
         /// alone FaxOnly; any other item is Other.
         /// </summary>
         public MessageType GetMessageType(object item)
@@ -42,7 +42,7 @@ namespace Lorvolin.CA.OutlookIntegrationCommon.Features.NS1000
             DebugLog.Instance.Exit(MethodBase.GetCurrentMethod());
             if (hasSound)
             {
-                return hasFax ? MessageType.VoiceMailAndPrintReceiptFax : MessageType.VoiceMailOnly;
+                return hasFax ? MessageType.VoiceMailWithFax : MessageType.VoiceMailOnly;
             }
             return hasFax ? MessageType.FaxOnly : MessageType.Other;
         }

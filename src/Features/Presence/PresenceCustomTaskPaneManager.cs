@@ -378,6 +378,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.Features.Presence
             rightTaskPaneListener.Deinitialize();
             topTaskPaneListener.Deinitialize();
             bottomTaskPaneListener.Deinitialize();
+            floatingTaskPaneHandle = leftTaskPaneHandle = rightTaskPaneHandle = topTaskPaneHandle = bottomTaskPaneHandle = IntPtr.Zero;
 
             presenceUserControl.Deinitialize();
             presenceUserControl = null;
