@@ -11,11 +11,11 @@ namespace Lorvolin.CA.OutlookIntegration2010.Helper
     /// </summary>
     public class ExtendedMapiHelper
     {
-        private static readonly ExtendedMapiHelper xmailer = new ExtendedMapiHelper();
+        private static readonly ExtendedMapiHelper instance = new ExtendedMapiHelper();
 
         public static ExtendedMapiHelper Instance
         {
-            get { return xmailer; }
+            get { return instance; }
         }
 
         /// <summary>
@@ -33,22 +33,20 @@ namespace Lorvolin.CA.OutlookIntegration2010.Helper
                 {
                     if (mailItem != null && !string.IsNullOrEmpty(header))
                     {
-                        var MailtemPropertyAccessor = mailItem.PropertyAccessor;
                         // initialize with the proper transport headers property tag
-                        var headerVal = MailtemPropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x007D001E") as string;
+                        var headerVal = mailItem.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x007D001E") as string;
                         if (!string.IsNullOrEmpty(headerVal))
                         {
                             // Ordinal and case-sensitive, and it matches the first occurrence
                             // anywhere, so "X-Mailer" would also match inside a longer header name
                             // or inside a header's value.
-                            var len = headerVal.IndexOf(header, StringComparison.Ordinal);
-                            if (len != -1)
+                            var index = headerVal.IndexOf(header, StringComparison.Ordinal);
+                            if (index != -1)
                             {
                                 // Adding 1 skips the colon after the name. For example, "X-Mailer:
                                 // NS1000\r\nTo: a" gives " NS1000\r\nTo: a", and after the split
                                 // and Trim this becomes "NS1000".
-                                var leftoverHeaders = headerVal.Substring(headerVal.IndexOf(header, StringComparison.Ordinal)
-                                                                           + header.Length + 1);
+                                var leftoverHeaders = headerVal.Substring(index + header.Length + 1);
                                 // Only the first physical line is kept, so a header folded over
                                 // several lines is cut off after its first line.
                                 headerVal = leftoverHeaders.Split(
