@@ -30,7 +30,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.AddIn
         
         #region Constructor
         /// <summary>
-        /// Private configure to prevent use.
+        /// Private constructor to prevent use.
         /// </summary>
         private ExchangeServerWrapper()
         {

@@ -28,7 +28,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab
         #region Constructors (1) 
 
         /// <summary>
-        /// Format an ribbon tab instance.
+        /// Creates a ribbon tab instance.
         /// </summary>
         /// <param name="wrappedInspector">Inspector instance.</param>
         /// <param name="ribbon">Ribbon UI instance.</param>
@@ -94,7 +94,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab
         protected string Name { get; set; }
 
         /// <summary>
-        /// Rribbon item collection.
+        /// Ribbon item collection.
         /// </summary>
         protected Dictionary<string, AbstractInspectorRibbonItem> RibbonItemCollection
         {
@@ -336,17 +336,17 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab
         public virtual bool GetVisible(IRibbonControl control)
         {
             DebugLog.Instance.Enter(MethodBase.GetCurrentMethod());
-            bool RibbonItemVisible = false;
+            bool ribbonItemVisible = false;
             if (control != null)
             {
                 AbstractInspectorRibbonItem ribbonItem = GetCallControlRibbonItem(control.Tag);
                 if (ribbonItem != null)
                 {
-                    RibbonItemVisible = ribbonItem.GetVisible();
+                    ribbonItemVisible = ribbonItem.GetVisible();
                 }
             }
             DebugLog.Instance.Exit(MethodBase.GetCurrentMethod());
-            return RibbonItemVisible;
+            return ribbonItemVisible;
         }
 
         /// <summary>
@@ -358,17 +358,17 @@ namespace Lorvolin.CA.OutlookIntegration2010.InspectorRibbonTab
         public virtual bool GetEnabled(IRibbonControl control)
         {
             DebugLog.Instance.Enter(MethodBase.GetCurrentMethod());
-            bool RibbonItemEnabled = false;
+            bool ribbonItemEnabled = false;
             if (control != null)
             {
                 AbstractInspectorRibbonItem ribbonItem = GetCallControlRibbonItem(control.Tag);
                 if (ribbonItem != null)
                 {
-                    RibbonItemEnabled = ribbonItem.GetEnable();
+                    ribbonItemEnabled = ribbonItem.GetEnable();
                 }
             }
             DebugLog.Instance.Exit(MethodBase.GetCurrentMethod());
-            return RibbonItemEnabled;
+            return ribbonItemEnabled;
         }
 
         /// <summary>
