@@ -163,8 +163,8 @@ namespace Lorvolin.CA.OutlookIntegration2010.ExplorerRibbonItems
             {
                 base.DisconnectEvents();
                 WrappedExplorer.BeforeClosing -= new OutlookIntegrationCommon.AddIn.WrappedDelegateEventHandler(WrappedExplorerBeforeClosing);
-                presenceCustomTaskPaneManager.PanelOrientationUpdated -= new PanelOrientationChangedEventHandler(PanelMgrPanelOrientationUpdated); ;
-                presenceCustomTaskPaneManager.PanelOrientationClosed -= new PanelOrientationClosedEventHandler(PanelMgrPanelOrientationClosed); ;
+                presenceCustomTaskPaneManager.PanelOrientationUpdated -= new PanelOrientationChangedEventHandler(PanelMgrPanelOrientationUpdated);
+                presenceCustomTaskPaneManager.PanelOrientationClosed -= new PanelOrientationClosedEventHandler(PanelMgrPanelOrientationClosed);
             }
             catch (Exception e)
             {

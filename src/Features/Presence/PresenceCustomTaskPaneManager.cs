@@ -33,7 +33,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.Features.Presence
         private IPresencePanelView presenceUserControl;
         private CustomTaskPane presenceCustomTaskPane;
         private WrappedExplorer wrappedExplorer;
-        private bool IsLanguageChanged;
+        private bool isLanguageChanged;
         private readonly string FolderViewWindowClass = "rctrl_renwnd32";
         private readonly string CustomTaskPaneWindowClass = "MsoCommandBar";
         private readonly string CommandBarDockWindowClass = "MsoCommandBarDock";
@@ -342,7 +342,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.Features.Presence
             {
                 IPresencePanelModel model = new PresencePanelModel();
                 presenceUserControl = new PresencePanelMainControl(new PresencePanelController(wrappedExplorer.Manager.ThisAddIn.Controller), model);
-                presenceUserControl.IsLanguageChanged = IsLanguageChanged;
+                presenceUserControl.IsLanguageChanged = isLanguageChanged;
                 model.SetPresencePanelProvider(wrappedExplorer.Manager.ThisAddIn.Controller.PresencePanelManager);
 
                 presenceCustomTaskPane = wrappedExplorer.Manager.ThisAddIn.CustomTaskPanes.Add(presenceUserControl as System.Windows.Forms.UserControl, OILanguageController.GetInstance.Presence.PresenceTitle);
@@ -604,7 +604,7 @@ namespace Lorvolin.CA.OutlookIntegration2010.Features.Presence
 
             // The field stays true from now on, so every later Initialize hands true to the new
             // user control. Only the control's own flag is cleared at the end.
-            IsLanguageChanged = true;
+            isLanguageChanged = true;
             // Visibility has to be captured before HideControl, which hides the pane. HideControl
             // also saves the current size and position into screenData, and SetCustomTaskPaneSize
             // below reapplies them to the rebuilt pane.
@@ -782,8 +782,8 @@ namespace Lorvolin.CA.OutlookIntegration2010.Features.Presence
                 }
                 else
                 {
-                    screenData.XPos = ParseIntegerValue(wrappedExplorer.Manager.ThisAddIn.Controller.SettingsManager.GetData("PresenceXPos"), 20);
-                    screenData.YPos = ParseIntegerValue(wrappedExplorer.Manager.ThisAddIn.Controller.SettingsManager.GetData("PresenceYPos"), 20);
+                    screenData.XPos = ParseIntegerValue(xpos, 20);
+                    screenData.YPos = ParseIntegerValue(ypos, 20);
                 }
 
             }
@@ -799,14 +799,12 @@ namespace Lorvolin.CA.OutlookIntegration2010.Features.Presence
         private static int ParseIntegerValue(String dataString, int defaultValue)
         {
             Logger.DebugLog.Instance.Enter(System.Reflection.MethodBase.GetCurrentMethod());
-            bool result = false;
             int returnValue = defaultValue;
 
             int val;
             // Null, empty, non-numeric or out-of-range text all make TryParse fail, and the
             // default is returned instead.
-            result = int.TryParse(dataString, out val);
-            if (result)
+            if (int.TryParse(dataString, out val))
             {
                 returnValue = val;
             }
